@@ -282,12 +282,12 @@ namespace FwLoaderCore.ECat.Slave
             {
                 // Writes 1 to index 0x2000 subindex 0 over CoE; the sub-module variant sends the
                 // same write over the MDP path for a given slot.
-                return WriteSdo(0x2000, 1, 0);
+                return WriteSdo(0x2000, 0, 1);
             }
 
             public bool ResetSubModule(byte slot)
             {
-                return WriteSdoSubModule(slot, 0x2000, 1, 0);
+                return WriteSdoSubModule(slot, 0x2000, 0, 1);
             }
 
             #endregion
