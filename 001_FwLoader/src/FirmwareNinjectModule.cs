@@ -11,7 +11,7 @@ using FwLoaderCore;
 using FwLoaderCore.ECat.Slave;
 using FwLoaderCore.ECat.Slave.EEPROM;
 using FwLoaderCore.PCap;
-using FwLoaderCore.RegulBus;
+using FwLoaderCore.RalsatoBus;
 using Ninject.Modules;
 
 

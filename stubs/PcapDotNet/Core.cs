@@ -49,10 +49,10 @@ namespace PcapDotNet.Core
 
         public PacketCommunicator Open(int snapshotLength, PacketDeviceOpenAttributes attributes, int readTimeout)
         {
-            // libpcap on Linux refuses NoCaptureLocal, so it is not passed on.
+            // SharpPcap on Linux refuses NoCaptureLocal and NoCaptureRemote (remote capture flags), so
+            // neither is passed on: the sender's own frames are captured too.
             var mode = DeviceModes.None;
             if (attributes.HasFlag(PacketDeviceOpenAttributes.Promiscuous)) mode |= DeviceModes.Promiscuous;
-            if (attributes.HasFlag(PacketDeviceOpenAttributes.NoCaptureRemote)) mode |= DeviceModes.NoCaptureRemote;
             if (attributes.HasFlag(PacketDeviceOpenAttributes.MaximumResponsiveness)) mode |= DeviceModes.MaxResponsiveness;
             _device.Open(new DeviceConfiguration { Snaplen = snapshotLength, Mode = mode, ReadTimeout = readTimeout });
             return new PacketCommunicator(_device);

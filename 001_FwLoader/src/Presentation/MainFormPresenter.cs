@@ -12,7 +12,7 @@ using System.Threading.Tasks;
 using FwLoader.Services.FirmwareRepoFinder;
 using FwLoader.Services.FirmwareRepository;
 using FwLoader.Services.Tools.Dialogs;
-using FwLoaderCore.RegulBus;
+using FwLoaderCore.RalsatoBus;
 
 namespace FwLoader.Presentation
 {
