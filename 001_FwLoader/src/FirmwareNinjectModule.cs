@@ -13,6 +13,7 @@ using FwLoaderCore.ECat.Slave.EEPROM;
 using FwLoaderCore.PCap;
 using FwLoaderCore.RalsatoBus;
 using Ninject.Modules;
+using ZENRIVAN.Tools.Time;
 
 
 namespace FwLoader

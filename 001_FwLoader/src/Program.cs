@@ -1,6 +1,7 @@
 using FwLoader.Presentation;
 using FwLoaderCore;
 using Ninject;
+using ZENRIVAN.Tools.Time;
 using System;
 using System.Windows.Forms;
 

@@ -44,8 +44,8 @@ namespace FwLoader.Services.FirmwareRepoFinder
                     }
                     catch (Exception)
                     {
-                        // ignored
-                        return null;
+                        // ignored: with no list the user is asked for a file below
+                        filesStr = string.Empty;
                     }
 
                     // Each line is trimmed and stripped of CR and LF, so a list saved with Windows

@@ -31,7 +31,7 @@ namespace FwLoader.View.ModuleControlView
         {
             this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
             this.mcPanel = new System.Windows.Forms.Panel();
-            this.mcFC = new FwLoader.View.ModuleControlView.ChooseFileControl();
+            this.mcFC = new FwLoader.View.ChooseFileControl();
             this.customMcRB = new System.Windows.Forms.RadioButton();
             this.standardMcRB = new System.Windows.Forms.RadioButton();
             this.mcNotBurnedRB = new System.Windows.Forms.RadioButton();

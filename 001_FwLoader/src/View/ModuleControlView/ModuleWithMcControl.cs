@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using FwLoader.Model.FirmwareRepository;
+using FwLoader.Services.FirmwareRepository;
 
 namespace FwLoader.View.ModuleControlView
 {
