@@ -10,6 +10,7 @@ root="$(cd "$(dirname "$0")/../.." && pwd)"
 sample="$root/stubs/EcatBus/sample"
 output="$(realpath -m "${1:-/tmp/fwloader-burned}")"
 ns="fwloader$$"
+bus=""
 
 dotnet build "$root/FwLoader.slnx" -nologo -v q >/dev/null
 ip netns add "$ns"
