@@ -115,8 +115,6 @@ namespace PcapDotNet.Packets.Ethernet
         public static bool operator ==(MacAddress a, MacAddress b) => a.Equals(b);
 
         public static bool operator !=(MacAddress a, MacAddress b) => !a.Equals(b);
-
-        public override string ToString() => string.Join(":", ToBytes().Select(b => b.ToString("X2")));
     }
 
     public class EthernetLayer : Layer
