@@ -199,11 +199,15 @@ namespace EcatBus
                     slave.FoETarget = number == 0 ? $"slave{position}" : $"slave{position}_slot{number - 1}";
                     slave.FoEName = Encoding.ASCII.GetString(data, 6, data.Length - 6);
                     slave.FoEData = new List<byte>();
+                    slave.FoEPacketNum = 0;
                     return _foeReply(4, 0);
-                case 3: // data request: a part shorter than the room ends the file
+                case 3: // data request: a part shorter than the room ends the file; a resent one is acknowledged again
+                    if (number <= slave.FoEPacketNum)
+                        return _foeReply(4, number);
                     if (slave.FoEData == null)
                         return _foeReply(5, FOE_ERR_NOT_DEFINED);
                     slave.FoEData.AddRange(data.Skip(6));
+                    slave.FoEPacketNum = number;
                     if (data.Length - 6 < mbSize - MB_HEADER - 6)
                     {
                         _fileBurned(slave.FoETarget, slave.FoEName, slave.FoEData.ToArray());

@@ -56,6 +56,11 @@ namespace EcatBus
 
         internal List<byte> FoEData { get; set; }
 
+        /// <summary>
+        /// The number of the last FoE data packet taken for the file under way.
+        /// </summary>
+        internal uint FoEPacketNum { get; set; }
+
         public void SetEepromValue(int word, uint value)
         {
             Eeprom[word] = (ushort) value;

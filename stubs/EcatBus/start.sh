@@ -14,7 +14,7 @@ bus=""
 
 dotnet build "$root/FwLoader.slnx" -nologo -v q >/dev/null
 ip netns add "$ns"
-trap 'kill "$bus" 2>/dev/null; ip netns del "$ns"' EXIT
+trap 'kill "$bus" 2>/dev/null || true; ip netns del "$ns"' EXIT
 ip netns exec "$ns" ip link set lo up
 ip netns exec "$ns" mono "$root/stubs/EcatBus/bin/Debug/net48/EcatBus.exe" lo "$sample/bus.xml" "$output" &
 bus=$!

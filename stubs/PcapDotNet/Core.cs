@@ -77,7 +77,7 @@ namespace PcapDotNet.Core
         {
             if (_device.GetNextPacket(out var capture) == GetPacketStatus.PacketRead)
             {
-                packet = new Packet(capture.Data.ToArray(), capture.Header.Timeval.Date);
+                packet = new Packet(capture.Data.ToArray());
                 return PacketCommunicatorReceiveResult.Ok;
             }
             packet = null;

@@ -25,15 +25,12 @@ namespace PcapDotNet.Packets
 
     public class Packet
     {
-        public Packet(byte[] buffer, DateTime timestamp)
+        public Packet(byte[] buffer)
         {
             Buffer = buffer ?? throw new ArgumentNullException(nameof(buffer));
-            Timestamp = timestamp;
         }
 
         public byte[] Buffer { get; }
-
-        public DateTime Timestamp { get; }
 
         public EthernetDatagram Ethernet => new EthernetDatagram(Buffer);
     }
@@ -64,7 +61,7 @@ namespace PcapDotNet.Packets
 
         public Packet Build(DateTime timestamp)
         {
-            return new Packet(_layers.SelectMany(l => l.ToBytes()).ToArray(), timestamp);
+            return new Packet(_layers.SelectMany(l => l.ToBytes()).ToArray());
         }
     }
 

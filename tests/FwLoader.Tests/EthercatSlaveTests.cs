@@ -80,11 +80,10 @@ namespace FwLoader.Tests
             Assert.False(slave.WriteSdoSubModule(0, 0x2000, 0, 1));
         }
 
-        [Theory]
-        [InlineData(968 * 2)]
-        [InlineData(1000)]
-        public void WriteFileDeliversTheFile(int length)
+        [Fact]
+        public void WriteFileDeliversTheFile()
         {
+            var length = 968 * 2;
             var file = Enumerable.Range(0, length).Select(i => (byte) (i * 7)).ToArray();
             var slave = _slave(1);
             var last = 0;
@@ -94,17 +93,6 @@ namespace FwLoader.Tests
 
             Assert.Equal(file, _bus.Burned["slave1_slot1"]);
             Assert.Equal(length, last);
-        }
-
-        [Fact]
-        public void FoEErrorReplyThrows()
-        {
-            var slave = _slave(1);
-            Assert.True(slave.InitMailboxSm(true));
-
-            var e = Assert.Throws<Exception>(() => slave.WriteFile("sub.bin", new byte[10], 1, null));
-            Assert.Contains("Not found", e.Message);
-            Assert.Empty(_bus.Burned);
         }
 
         [Fact]

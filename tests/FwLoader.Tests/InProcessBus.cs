@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using EcatBus;
 using FwLoaderCore.PCap;
@@ -45,7 +44,7 @@ namespace FwLoader.Tests
             {
                 var reply = _simulator.Answer(pkt.Buffer);
                 if (reply != null)
-                    _received.Enqueue(new Packet(reply, DateTime.Now));
+                    _received.Enqueue(new Packet(reply));
             }
 
             public PacketCommunicatorReceiveResult ReceivePacket(out Packet packet)

@@ -89,7 +89,8 @@ namespace FwLoader.Tests
                 SynchronizationContext.SetSynchronizationContext(previous);
             }
 
-            Assert.True(_view.ModulesSet.Wait(10000));
+            // Enabled is set again last, after the modules and the status.
+            Assert.True(SpinWait.SpinUntil(() => _view.Enabled, 10000));
             Assert.Equal("Сканирование завершено", _view.StatusText);
             var modules = _view.Modules;
             Assert.Equal(new[] { "CPU", "Sub AI", "Sub AI", "Power", "Terminator", "Неизвестный модуль (ProductId: 0x00000999)." }, modules.Select(m => m.Description));
@@ -124,8 +125,6 @@ namespace FwLoader.Tests
 
             public IList<IModuleControl> Modules { get; private set; }
 
-            public ManualResetEventSlim ModulesSet { get; } = new ManualResetEventSlim();
-
             public event Action<ILivePacketDeviceWrapper> MasterChanged;
 
             public event Action Scan;
@@ -148,11 +147,7 @@ namespace FwLoader.Tests
 
             public void Show(IEnumerable<ILivePacketDeviceWrapper> masters) => Masters = masters.ToList();
 
-            public void SetModules(IList<IModuleControl> modules)
-            {
-                Modules = modules;
-                ModulesSet.Set();
-            }
+            public void SetModules(IList<IModuleControl> modules) => Modules = modules;
 
             public void SetProgressValue(int value)
             {

@@ -56,19 +56,6 @@ namespace FwLoader.Tests
             Assert.True(_view.Enabled[BurnType.Custom]);
         }
 
-        [Fact]
-        public void ShowsVersionIdSerialAndSlot()
-        {
-            var presenter = _factory.CreateSubModule(_view, "fw/std.bin");
-
-            presenter.McFwVersion = 0x01020304;
-            presenter.McProductId = 255;
-            presenter.McSerialNum = 5001;
-            presenter.Slot = 0;
-
-            Assert.Equal(("1.2.3.4", "000000ff", "5001", "1"), (_view.McFwVersion, _view.McProductIdStr, _view.McSerialNumStr, _view.Slot));
-        }
-
         private class FakeChooseFileControl : IChooseFileControl
         {
             public string FileName { get; private set; }

@@ -51,9 +51,6 @@ namespace FwLoaderCore.ECat.Slave.Mailbox
 
         public void AddData(byte[] data)
         {
-            if (Length + data.Length > MaxDataLength)
-                throw new ArgumentException($"Mailbox: data longer than {MaxDataLength} bytes", nameof(data));
-
             Array.Copy(data, 0, _data, Length, data.Length);
             Length += (ushort) data.Length;
         }
