@@ -19,4 +19,4 @@ ip netns exec "$ns" ip link set lo up
 ip netns exec "$ns" mono "$root/stubs/EcatBus/bin/Debug/net48/EcatBus.exe" lo "$sample/bus.xml" "$output" &
 bus=$!
 cd "$sample"
-ip netns exec "$ns" mono "$root/001_FwLoader/bin/Debug/net48/FwLoader.exe"
+ip netns exec "$ns" mono "$root/FwLoader/bin/Debug/net48/FwLoader.exe"
