@@ -91,7 +91,7 @@ namespace FwLoader.Tests
 
             public string Slot { get; set; }
 
-            public void SwitchBurnTypeEnabled(BurnType burtType, bool bEnabled) => Enabled[burtType] = bEnabled;
+            public void SwitchBurnTypeEnabled(BurnType burnType, bool bEnabled) => Enabled[burnType] = bEnabled;
 
             public void Choose(BurnType burnType) => McBurnTypeChanged?.Invoke(burnType);
         }

@@ -18,6 +18,6 @@ namespace FwLoader.View.ModuleControlView
 
         string McSerialNumStr { get; set; }
         
-        void SwitchBurnTypeEnabled(BurnType burtType, bool bEnabled);
+        void SwitchBurnTypeEnabled(BurnType burnType, bool bEnabled);
     }
 }

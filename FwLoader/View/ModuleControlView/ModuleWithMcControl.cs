@@ -60,9 +60,9 @@ namespace FwLoader.View.ModuleControlView
         /// <summary>
         /// Burn types other than the three handled here are ignored.
         /// </summary>
-        public void SwitchBurnTypeEnabled(BurnType burtType, bool bEnabled)
+        public void SwitchBurnTypeEnabled(BurnType burnType, bool bEnabled)
         {
-            switch (burtType)
+            switch (burnType)
             {
                   
                 case BurnType.NotBurned:
