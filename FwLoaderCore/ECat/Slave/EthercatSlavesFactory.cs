@@ -142,13 +142,13 @@ namespace FwLoaderCore.ECat.Slave
             {
                 byte result;
                 // A failed register read reports State.Unknown instead of throwing.
-                return _communicator.Read((ushort) 0x0130, out result) ? (State) result : State.Unknown;
+                return _communicator.Read(EthercatConst.AL_STATUS, out result) ? (State) result : State.Unknown;
             }
 
             public bool SetState(State state, int timeout)
             {
                 // The wait runs only when the write to the control register succeeds.
-                return _communicator.Write(0x0120, (byte) state) && _waitState(state, timeout);
+                return _communicator.Write(EthercatConst.AL_CONTROL, (byte) state) && _waitState(state, timeout);
             }
 
             /// <summary>
@@ -536,7 +536,7 @@ namespace FwLoaderCore.ECat.Slave
                 // If parsing fails, the default header from the parser is used, so the call still
                 // returns true with a value of 0; only a parsed response whose command lacks the
                 // upload bits returns false.
-                if (parseFunc(mb.Data.Take((int)mb.Length).ToArray(), out sdoRes))
+                if (parseFunc(mb.Data.Take(mb.Length).ToArray(), out sdoRes))
                 {
                     if ((sdoRes.Command & SDO_RESP_COMMAND_UPLOAD) != SDO_RESP_COMMAND_UPLOAD)
                         return false;
@@ -568,7 +568,7 @@ namespace FwLoaderCore.ECat.Slave
                 SdoHeader sdoRes;
                 // As with reads, an unparseable reply counts as success; only a parsed response
                 // without the download bits returns false.
-                if (parseFunc(mb.Data.Take((int)mb.Length).ToArray(), out sdoRes))
+                if (parseFunc(mb.Data.Take(mb.Length).ToArray(), out sdoRes))
                 {
                     if ((sdoRes.Command & SDO_RESP_COMMAND_DOWNLOAD) != SDO_RESP_COMMAND_DOWNLOAD)
                         return false;
@@ -678,7 +678,7 @@ namespace FwLoaderCore.ECat.Slave
                 byte[] recBuf;
                 // The read mailbox sits directly after the write mailbox, matching the sync
                 // manager layout set in InitMailboxSm; for MB_SIZE 128 that is 4096 + 128 = 4224.
-                if (_readTimeout((ushort)(MB_ADR_OFFSET + _mailbox.BufSize), (ushort)_mailbox.BufSize, readTimeoutMs, out recBuf) && _mailbox.FillFromBuf(recBuf))
+                if (_readTimeout((ushort)(MB_ADR_OFFSET + _mailbox.BufSize), _mailbox.BufSize, readTimeoutMs, out recBuf) && _mailbox.FillFromBuf(recBuf))
                 {
                     mb = _mailbox;
                     return true;
