@@ -70,11 +70,10 @@ namespace FwLoaderCore.ECat
 			// exception thrown.
 			int tries = 0;
 			do {
-				var a = new PayloadLayer { Data = new Datagram(datagram.BuildPacket()) };
-				var builder = new PacketBuilder(ETHERNET_LAYER, a);
+				var builder = new PacketBuilder(ETHERNET_LAYER, new PayloadLayer { Data = new Datagram(datagram.BuildPacket()) });
 
 				// sendtime control
-				if ((DateTime.UtcNow - _lastPduTime).Ticks < 10000) {
+				if ((DateTime.UtcNow - _lastPduTime).Ticks < TimeSpan.TicksPerMillisecond) {
 					Thread.Sleep(1);
 				}
 				_lastPduTime = DateTime.UtcNow;
