@@ -110,8 +110,7 @@ namespace FwLoader.Presentation
             // the continuation on the UI thread, so this must be called from the UI thread.
             _scanTask = Task.Factory.StartNew(delegate
             {
-                var res = _busHandler.Scan(_fwRepo);
-                return res.ToList();
+                return _busHandler.Scan(_fwRepo).ToList();
             }).ContinueWith(x =>
             {
                 var uiControls = new List<IModuleControl>();

@@ -45,9 +45,7 @@ namespace FwLoaderCore.PCap
 												PacketDeviceOpenAttributes.NoCaptureLocal |
 												PacketDeviceOpenAttributes.MaximumResponsiveness;
 
-			var comm = _dev.Open(snapLen, devAttrs, readTimeout);
-
-			return new PacketCommunicatorWrapper(comm);
+			return new PacketCommunicatorWrapper(_dev.Open(snapLen, devAttrs, readTimeout));
 		}
 	}
 }

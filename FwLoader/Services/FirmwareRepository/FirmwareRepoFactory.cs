@@ -155,11 +155,10 @@ namespace FwLoader.Services.FirmwareRepository
                 {
                     if (!this._moduleRecs.ContainsKey(id))
                     {
-                        var ret = this._moduleRecs[id] = new ModuleRec(id, ((id & MASK_PID_DENY_FLASH) != 0), false, false)
+                        return this._moduleRecs[id] = new ModuleRec(id, ((id & MASK_PID_DENY_FLASH) != 0), false, false)
                         {
                             Description = $"Неизвестный модуль (ProductId: 0x{id:X8})."
                         };
-                        return ret;
                     }
                     return this._moduleRecs[id];
                 }
