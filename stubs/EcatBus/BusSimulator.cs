@@ -1,5 +1,5 @@
 // Stand-in for the EtherCAT bus (a device, not rebuilt): answers the master's frames as a chain of
-// simulated slaves, by the wire rules the core and this stand-in share (shared/GAPS.md).
+// simulated slaves, by the wire rules the core and this stand-in share.
 using System;
 using System.Collections.Generic;
 using System.Linq;
